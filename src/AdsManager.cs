@@ -1,0 +1,139 @@
+using UnityEngine;
+using ChartboostSDK;
+using UnityEngine.Advertisements;
+public class AdsManager : MonoBehaviour
+{
+
+public enum BannerStyle{Normal,Smart}
+
+	public enum BannerPosition
+	{
+		UpperLeft,
+		UpperCenter,
+		UpperRight,
+		MiddleLeft,
+		MiddleCenter,
+		MiddleRight,
+		LowerLeft,
+		LowerCenter,
+		LowerRight,
+
+	}
+
+	public string admobInterstitialID;
+	public string admobBannerID;
+
+	public string unityAdID;
+
+	public string vungleAppID;
+
+	static GoogleMobileAdBanner banner;
+
+	public BannerPosition bannerPosition = BannerPosition.LowerCenter;
+	public BannerStyle bannerStyle;
+	
+
+	static BannerStyle admobBannerStyle;
+	static BannerPosition admobBannerPosition;
+
+	static bool admobAdLoaded;
+
+	void Start ()
+	{
+		// Keeps this object alive across scene loads, so its handlers on the AdMob controller keep
+		// firing after a scene change.
+		DontDestroyOnLoad (gameObject);
+		SA_Singleton<AndroidAdMobController>.instance.OnInterstitialLoaded += OnInterstisialsLoaded;
+		SA_Singleton<AndroidAdMobController>.instance.OnInterstitialOpened += OnInterstisialsOpen;
+		 
+
+		banner = null;
+
+		// Copied into statics so the static entry points can read the inspector settings without
+		// an instance.
+		admobBannerStyle = bannerStyle;
+		admobBannerPosition = bannerPosition;
+
+
+		Chartboost.cacheInterstitial (CBLocation.Default);
+		Chartboost.cacheRewardedVideo (CBLocation.Default);
+		SA_Singleton<AndroidAdMobController>.Instance.Init (admobBannerID);
+		SA_Singleton<AndroidAdMobController>.Instance.SetInterstisialsUnitID (admobInterstitialID);
+		
+		Advertisement.Initialize(unityAdID,false);
+	
+		Vungle.init (vungleAppID, "Test_iOS", "Test_Windows");
+
+		admobAdLoaded = false;
+
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd ();
+		ShowAdmobBanner ();
+		new GameObject("AdincubeManager").AddComponent<AdinCubeManager>();
+	}
+
+	public static void ShowUnityAd ()
+	{
+
+	}
+
+	public static void ShowAdmobInterstitial ()
+	{
+	}
+
+	public static void ShowAdmobBanner ()
+	{
+	}
+
+	public static void DestroyAdmobBanner ()
+	{
+		if (banner != null) {
+			SA_Singleton<AndroidAdMobController>.instance.DestroyBanner (banner.id);
+		}
+		// Cleared even when no banner exists, so a second call does nothing more.
+		banner = null;
+	}
+
+	public static void ShowChartboostInterstitial ()
+	{
+	}
+
+	public static void ShowChartboostRewardVideo ()
+	{
+
+	}
+
+	public static void ShowVungleAd ()
+	{  
+	}
+
+	public static void ShowAd ()
+	{	
+    }
+
+	void OnInterstisialsLoaded ()
+	{ 
+		
+		admobAdLoaded = true;
+       
+
+    }
+
+	void OnInterstisialsOpen ()
+	{
+		// Cleared on open and set again only by the loaded callback. The reload starts right away,
+		// so the next interstitial can be ready after each display.
+		admobAdLoaded = false;
+		SA_Singleton<AndroidAdMobController>.instance.LoadInterstitialAd ();
+
+	}
+
+    public static void ShowRewardAd ()
+	{
+
+	}
+
+	public static bool ShowUnityRewardVideo ()
+	{
+		return false;
+	}
+}
