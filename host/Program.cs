@@ -30,6 +30,7 @@ public static class Game
     public static void Start()
     {
         Engine.Reset();
+        Application.internetReachability = Enum.Parse<NetworkReachability>(Settings["internetReachability"]);
         Scenes.Register();
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Engine.Frame();

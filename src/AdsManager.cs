@@ -73,15 +73,20 @@ public enum BannerStyle{Normal,Smart}
 
 	public static void ShowUnityAd ()
 	{
-
+		Advertisement.Show ();
 	}
 
 	public static void ShowAdmobInterstitial ()
 	{
+		SA_Singleton<AndroidAdMobController>.instance.ShowInterstitialAd ();
 	}
 
 	public static void ShowAdmobBanner ()
 	{
+		// One banner at a time; DestroyAdmobBanner clears it so the next call shows a new one.
+		if (banner == null) {
+			banner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner (admobBannerPosition, admobBannerStyle);
+		}
 	}
 
 	public static void DestroyAdmobBanner ()
@@ -95,19 +100,27 @@ public enum BannerStyle{Normal,Smart}
 
 	public static void ShowChartboostInterstitial ()
 	{
+		Chartboost.showInterstitial (CBLocation.Default);
 	}
 
 	public static void ShowChartboostRewardVideo ()
 	{
-
+		Chartboost.showRewardedVideo (CBLocation.Default);
 	}
 
 	public static void ShowVungleAd ()
 	{  
+		Vungle.playAd ();
 	}
 
 	public static void ShowAd ()
 	{	
+		// The AdMob interstitial when one is loaded, else the Chartboost one that Start cached.
+		if (admobAdLoaded) {
+			ShowAdmobInterstitial ();
+		} else {
+			ShowChartboostInterstitial ();
+		}
     }
 
 	void OnInterstisialsLoaded ()
@@ -129,11 +142,27 @@ public enum BannerStyle{Normal,Smart}
 
     public static void ShowRewardAd ()
 	{
-
+		// GameController reads "RewardAd": 1 grants the reward, 2 says no video was available.
+		if (!ShowUnityRewardVideo ()) {
+			PlayerPrefs.SetInt ("RewardAd", 2);
+		}
 	}
 
 	public static bool ShowUnityRewardVideo ()
 	{
-		return false;
+		if (!Advertisement.IsReady ("rewardedVideo")) {
+			return false;
+		}
+		ShowOptions options = new ShowOptions ();
+		options.resultCallback = OnRewardVideoResult;
+		Advertisement.Show ("rewardedVideo", options);
+		return true;
+	}
+
+	static void OnRewardVideoResult (ShowResult result)
+	{
+		if (result == ShowResult.Finished) {
+			PlayerPrefs.SetInt ("RewardAd", 1);
+		}
 	}
 }

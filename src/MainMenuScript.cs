@@ -153,6 +153,7 @@ public class MainMenuScript : MonoBehaviour
 
     public void Exit()
     {
+        Application.Quit();
     }
     
 

@@ -298,7 +298,8 @@ public class NewEnemyAi : MonoBehaviour
     }
 
     /// <summary>
-    /// Once Health is 0 or below, each further call runs Die and OnDeath again.
+    /// Once Health is 0 or below, each further call runs Die and OnDeath again; the kill is counted
+    /// once, when Health first reaches 0.
     /// </summary>
     public void Damage(int damage)
     {
@@ -307,7 +308,7 @@ public class NewEnemyAi : MonoBehaviour
             Health -= damage;
             if (Health <= 0)
             {
-
+                GameController.zombieKill++;
                 Die();
             }
 

@@ -22,6 +22,8 @@ public class AndroidAdMobController
 {
     readonly Dictionary<int, GoogleMobileAdBanner> banners = new Dictionary<int, GoogleMobileAdBanner>();
     string bannerUnit, interstitialUnit;
+    bool interstitialLoaded;
+    int lastBannerId;
 
     public event Action OnInterstitialLoaded = delegate { };
     public event Action OnInterstitialOpened = delegate { };
@@ -36,8 +38,25 @@ public class AndroidAdMobController
 
     public void LoadInterstitialAd()
     {
+        interstitialLoaded = true;
         Debug.Log("AdMob: interstitial loaded for unit " + interstitialUnit);
         OnInterstitialLoaded();
+    }
+
+    public void ShowInterstitialAd()
+    {
+        if (!interstitialLoaded) return;
+        interstitialLoaded = false;
+        Debug.Log("AdMob: interstitial shown");
+        OnInterstitialOpened();
+    }
+
+    public GoogleMobileAdBanner CreateAdBanner(AdsManager.BannerPosition position, AdsManager.BannerStyle style)
+    {
+        var banner = new GoogleMobileAdBanner { id = ++lastBannerId };
+        banners[banner.id] = banner;
+        Debug.Log($"AdMob: banner {banner.id} of unit {bannerUnit} shown, {style} at {position}");
+        return banner;
     }
 
     public void DestroyBanner(int id)
@@ -53,6 +72,8 @@ public static class Vungle
 {
     public static void init(string androidAppID, string iosAppID, string windowsAppID) =>
         Debug.Log("Vungle: initialised with app " + androidAppID);
+
+    public static void playAd() => Debug.Log("Vungle: ad shown");
 }
 
 namespace ChartboostSDK
@@ -66,16 +87,33 @@ namespace ChartboostSDK
         public static void cacheInterstitial(CBLocation location) => Cache("interstitial", location);
         public static void cacheRewardedVideo(CBLocation location) => Cache("rewarded video", location);
 
+        public static void showInterstitial(CBLocation location) => Show("interstitial", location);
+        public static void showRewardedVideo(CBLocation location) => Show("rewarded video", location);
+
         static void Cache(string kind, CBLocation location)
         {
             cached.Add(kind + " " + location);
             Debug.Log("Chartboost: " + kind + " cached at " + location);
+        }
+
+        /// <summary>Shows the cached ad; without one the network fetches it first, as it does.</summary>
+        static void Show(string kind, CBLocation location)
+        {
+            Debug.Log("Chartboost: " + kind + (cached.Remove(kind + " " + location) ? " shown" : " fetched and shown") + " at " + location);
         }
     }
 }
 
 namespace UnityEngine.Advertisements
 {
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    /// <summary>An ad is ready once the SDK is initialised and the network is up; a shown video plays to its end.</summary>
     public static class Advertisement
     {
         static string game;
@@ -84,6 +122,16 @@ namespace UnityEngine.Advertisements
         {
             game = gameId;
             Debug.Log("Unity Ads: initialised for game " + gameId);
+        }
+
+        public static bool IsReady(string placementId = null) =>
+            game != null && Application.internetReachability != NetworkReachability.NotReachable;
+
+        public static void Show(string placementId = null, ShowOptions options = null)
+        {
+            bool ready = IsReady(placementId);
+            Debug.Log("Unity Ads: " + (placementId ?? "video") + (ready ? " shown" : " not ready"));
+            options?.resultCallback?.Invoke(ready ? ShowResult.Finished : ShowResult.Failed);
         }
     }
 }

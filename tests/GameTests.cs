@@ -248,15 +248,73 @@ public class GameTests
     }
 
     [Fact]
-    public void RpgTimerEndBringsBackTheRifle()
+    public void WatchedAdGivesTheRpgUntilItsTimerEnds()
     {
         Enter(1);
-        PlayerPrefs.SetInt("RewardAd", 1);
-        Do("wait 1");
-        Assert.True(Active("EllieRPG") && Active("RpgTimerText"));
+        Do("GameController InventoryButton", "Ellie RPGEquipButton", "GameController watchAd", "wait 1");
+        Assert.Equal((true, true, false), (Active("EllieRPG"), Active("RpgTimerText"), Active("InappPanel")));
         Assert.Equal("RPG TIME 00:29", Text("RpgTimerText"));
         Do("wait 30");
         Assert.Equal((true, false, false), (Active("EllieRifle"), Active("EllieRPG"), Active("RpgTimerText")));
+    }
+
+    [Fact]
+    public void NoAdToWatchShowsItsPanel()
+    {
+        Enter(1);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Do("GameController InventoryButton", "Ellie RPGEquipButton", "GameController watchAd", "wait 1");
+        Assert.Equal((true, false), (Active("NoAdsPanel"), Active("EllieRPG")));
+    }
+
+    static StringWriter Capture()
+    {
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        return log;
+    }
+
+    static int Count(StringWriter log, string text) => log.ToString().Split('\n').Count(line => line.Contains(text));
+
+    [Fact]
+    public void AdsStartTheNetworksAndShowOneBanner()
+    {
+        var log = Capture();
+        Game.Start();
+        foreach (var said in new[] { "Unity Ads: initialised for game unity-game", "Vungle: initialised with app vungle-app",
+            "AdMob: initialised with banner unit banner-unit", "AdMob: interstitial loaded for unit interstitial-unit", "Chartboost: interstitial cached" })
+            Assert.Contains(said, log.ToString());
+        AdsManager.ShowAdmobBanner();
+        Assert.Equal(1, Count(log, "shown, Normal at LowerCenter"));
+        AdsManager.DestroyAdmobBanner();
+        AdsManager.ShowAdmobBanner();
+        Assert.Equal((1, 2), (Count(log, "destroyed"), Count(log, "shown, Normal at LowerCenter")));
+    }
+
+    [Fact]
+    public void PauseShowsTheLoadedInterstitialAndLoadsTheNext()
+    {
+        Enter(1);
+        var log = Capture();
+        Do("GameController Pause", "GameController PauseButtons 0", "GameController Pause");
+        Assert.Equal(2, Count(log, "AdMob: interstitial shown"));
+        Assert.EndsWith("AdMob: interstitial loaded for unit interstitial-unit", log.ToString().Trim());
+    }
+
+    [Fact]
+    public void ExitEndsTheRun()
+    {
+        Game.Run(new StringReader("MainMenu Exit\nMainMenu SoundOff\n"));
+        Assert.True(Engine.QuitRequested);
+        Assert.Equal(0, PlayerPrefs.GetInt("sound"));
+    }
+
+    [Fact]
+    public void LevelClearShowsTheKillsOncePerDeath()
+    {
+        Enter(1);
+        Do("Enemy Damage 100", "Enemy Damage 10", "GameController LevelClear");
+        Assert.Equal("1", Text("LevelClearKills"));
     }
 
     [Fact]
