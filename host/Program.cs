@@ -56,7 +56,7 @@ public static class Game
             return;
         }
         var target = GameObject.Find(words[0]);
-        var receivers = target == null ? new List<MonoBehaviour>() : target.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+        var receivers = target == null ? new List<MonoBehaviour>() : target.components.OfType<MonoBehaviour>().ToList();
         bool received = false;
         foreach (var receiver in receivers)
         {

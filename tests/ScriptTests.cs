@@ -91,13 +91,18 @@ public class ScriptTests
         }
     }
 
-    [Fact]
-    public void ZombieTriggersInTurnThenWidensDetection()
+    static (CheckForPlayerGun, v_AIController, SphereCollider) Zombie()
     {
         var zombie = new GameObject("Zombie");
         var ai = zombie.AddComponent<v_AIController>();
         var sense = At("Sense", 0, 0, 0, zombie.transform).AddComponent<SphereCollider>();
-        var check = zombie.AddComponent<CheckForPlayerGun>();
+        return (zombie.AddComponent<CheckForPlayerGun>(), ai, sense);
+    }
+
+    [Fact]
+    public void ZombieTriggersInTurnThenWidensDetection()
+    {
+        var (check, ai, sense) = Zombie();
         string fired = "";
         check.trigger1.AddListener(() => fired += "1");
         check.trigger2.AddListener(() => fired += "2");
@@ -114,16 +119,13 @@ public class ScriptTests
         check.offthis();
         check.Message("OnTriggerEnter", collider);
         Assert.Equal("123", fired);
-        Assert.Null(zombie.GetComponent<CheckForPlayerGun>());
+        Assert.Null(ai.GetComponent<CheckForPlayerGun>());
     }
 
     [Fact]
     public void ArmedPlayerWidensDetectionAtOnce()
     {
-        var zombie = new GameObject("Zombie");
-        var ai = zombie.AddComponent<v_AIController>();
-        var sense = At("Sense", 0, 0, 0, zombie.transform).AddComponent<SphereCollider>();
-        var check = zombie.AddComponent<CheckForPlayerGun>();
+        var (check, ai, sense) = Zombie();
         check.trigger1.AddListener(() => Assert.Fail("an armed player fires no trigger"));
         var player = Player(1, 0);
         player.AddComponent<vShooterManager>().rWeapon = At("Gun", 0, 0, 0, player.transform).AddComponent<vShooterWeapon>();
