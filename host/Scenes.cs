@@ -145,7 +145,7 @@ public static class Scenes
         light.flashLight = Obj(name + "FlashLight", true, light.headBonePosition.gameObject);
         var ik = hero.AddComponent<IKControl>();
         ik.ikActive = true;
-        ik.rightHandObj = ik.lookObj = At(Obj(name + "RightGrip", true, hero), 0.3f, 1.2f, 0.5f).transform;
+        ik.rightHandObj = At(Obj(name + "RightGrip", true, hero), 0.3f, 1.2f, 0.5f).transform;
         ik.LeftHandObj = At(Obj(name + "LeftGrip", true, hero), -0.1f, 1.3f, 0.8f).transform;
         return hero;
     }

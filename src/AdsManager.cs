@@ -38,8 +38,16 @@ public enum BannerStyle{Normal,Smart}
 
 	static bool admobAdLoaded;
 
+	static AdsManager instance;
+
 	void Start ()
 	{
+		// The menu's next load brings another manager; only the first one subscribes and shows ads.
+		if (instance) {
+			Destroy (gameObject);
+			return;
+		}
+		instance = this;
 		// Keeps this object alive across scene loads, so its handlers on the AdMob controller keep
 		// firing after a scene change.
 		DontDestroyOnLoad (gameObject);

@@ -36,7 +36,6 @@ public class AssetDownloader : MonoBehaviour
     public void stopDonwloading()
     {
         stop = true;
-        StartCoroutine(LoadBundle2());
     }
     /// <summary>
     /// Each call starts another coroutine, and all running ones share the stop flag.
@@ -172,6 +171,8 @@ public class AssetDownloader : MonoBehaviour
                 }
             }
         }
+
+        www.Dispose();
     }
 
     public void clear()

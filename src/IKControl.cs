@@ -24,12 +24,15 @@ public class IKControl : MonoBehaviour {
 			if (ikActive) 
 			{
 				
-				if(lookObj != null) 
+				if(rightHandObj != null) 
 				{
 					animator.SetIKPositionWeight(AvatarIKGoal.RightHand,1);
 					animator.SetIKRotationWeight(AvatarIKGoal.RightHand,1);
-					animator.SetIKPosition(AvatarIKGoal.RightHand,lookObj.position);
-					animator.SetIKRotation(AvatarIKGoal.RightHand,lookObj.rotation);
+					animator.SetIKPosition(AvatarIKGoal.RightHand,rightHandObj.position);
+					animator.SetIKRotation(AvatarIKGoal.RightHand,rightHandObj.rotation);
+				}
+				if(LeftHandObj != null) 
+				{
 					animator.SetIKPositionWeight(AvatarIKGoal.LeftHand,1);
 					animator.SetIKRotationWeight(AvatarIKGoal.LeftHand,1);
 					animator.SetIKPosition(AvatarIKGoal.LeftHand,LeftHandObj.position);

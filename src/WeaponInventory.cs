@@ -142,10 +142,11 @@ public class WeaponInventory : MonoBehaviour {
         anim.SetTrigger("EquipItem");
         ShooterManager.SetRightWeapon(HandGun.transform.gameObject);
         ShooterManager.rWeapon = HandGun;
-        // The weapon stays hidden for 0.5 s while the equip animation plays, then is shown and its
-        // ammo total refreshed.
+        // The weapon stays hidden for 0.5 s while the equip animation plays, then is shown, unless
+        // another weapon was chosen meanwhile, and its ammo total refreshed.
         yield return new WaitForSeconds(0.5f);
-        HandGun.gameObject.SetActive(true);
+        if (ShooterManager.rWeapon == HandGun)
+            HandGun.gameObject.SetActive(true);
         ShooterManager.UpdateTotalAmmo();
     }
 
@@ -161,7 +162,8 @@ public class WeaponInventory : MonoBehaviour {
         ShooterManager.SetRightWeapon(Rifle.transform.gameObject);
         ShooterManager.rWeapon = Rifle;
         yield return new WaitForSeconds(0.5f);
-        Rifle.gameObject.SetActive(true);
+        if (ShooterManager.rWeapon == Rifle)
+            Rifle.gameObject.SetActive(true);
         ShooterManager.UpdateTotalAmmo();
     }
 
@@ -177,7 +179,8 @@ public class WeaponInventory : MonoBehaviour {
         ShooterManager.SetRightWeapon(Shotgun.transform.gameObject);
         ShooterManager.rWeapon = Shotgun;
         yield return new WaitForSeconds(0.5f);
-        Shotgun.gameObject.SetActive(true);
+        if (ShooterManager.rWeapon == Shotgun)
+            Shotgun.gameObject.SetActive(true);
         ShooterManager.UpdateTotalAmmo();
     }
 
@@ -193,7 +196,8 @@ public class WeaponInventory : MonoBehaviour {
         ShooterManager.SetRightWeapon(RPG.transform.gameObject);
         ShooterManager.rWeapon = RPG;
         yield return new WaitForSeconds(0.5f);
-        RPG.gameObject.SetActive(true);
+        if (ShooterManager.rWeapon == RPG)
+            RPG.gameObject.SetActive(true);
         ShooterManager.UpdateTotalAmmo();
     }
 }

@@ -354,7 +354,7 @@ public class GameTests
         Do("wait 1");
         Assert.Equal(shown, Text("DownloadPercent"));
         Assert.Null(Engine.FindAny("Level2Ground"));
-        Do("AssetDownloader ResumeDownload", "wait 0.1");
+        Do("AssetDownloader ResumeDownload", "wait 0.2");
         Assert.True(Active("Level2Ground"));
     }
 

@@ -172,7 +172,8 @@ public class ScriptTests
         var animator = hero.AddComponent<Animator>();
         var ik = hero.AddComponent<IKControl>();
         ik.ikActive = true;
-        ik.lookObj = At("RightTarget", 1, 2, 3).transform;
+        ik.lookObj = At("LookTarget", 5, 2, 3).transform;
+        ik.rightHandObj = At("RightTarget", 1, 2, 3).transform;
         ik.LeftHandObj = At("LeftTarget", -1, 2, 3).transform;
         ik.LeftHandObj.rotation = Quaternion.AngleAxis(90, Vector3.up);
         Engine.Frame();
@@ -180,6 +181,13 @@ public class ScriptTests
         Assert.Equal(-1, animator.GetIKPosition(AvatarIKGoal.LeftHand).x);
         Assert.Equal(ik.LeftHandObj.rotation.y, animator.GetIKRotation(AvatarIKGoal.LeftHand).y);
         Assert.Equal(1, animator.GetIKRotationWeight(AvatarIKGoal.LeftHand));
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        ik.LeftHandObj = null;
+        ik.rightHandObj.position = new Vector3(2, 2, 3);
+        Engine.Frame();
+        Assert.Equal(2, animator.GetIKPosition(AvatarIKGoal.RightHand).x);
+        Assert.DoesNotContain("Exception", log.ToString());
         ik.ikActive = false;
         Engine.Frame();
         Assert.Equal(0, animator.GetIKPositionWeight(AvatarIKGoal.RightHand));

@@ -35,7 +35,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var o in objects) o.destroyed = true;
+            foreach (var o in objects.ToList()) Object.Destroy(o);
             objects.Clear(); routines.Clear(); invokes.Clear(); loads.Clear(); downloads.Clear(); scenes.Clear(); bundleScenes.Clear();
             Caching.cache.Clear();
             AssetBundle.loaded.Clear();

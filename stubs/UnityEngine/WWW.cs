@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string url;
         readonly int version;
@@ -70,6 +70,13 @@ namespace UnityEngine
             isDone = true;
             Caching.cache[(url, version)] = data;
             Engine.downloads.Remove(this);
+        }
+
+        /// <summary>Ends the download and drops its data; a bundle already read stays loaded.</summary>
+        public void Dispose()
+        {
+            Engine.downloads.Remove(this);
+            data = null;
         }
     }
 
