@@ -34,8 +34,8 @@ public class AmmoCollect : MonoBehaviour
         ammoManager = Player.gameObject.GetComponent<vAmmoManager>();
 
         // Matches weaponName exactly; only the first matching entry gets the ammo.
-        vAmmo m4Ammo = ammoManager.ammos.Find(_ammo => _ammo.weaponName.Equals(weaponName));
-        m4Ammo.count += ammoAmount;
+        vAmmo weaponAmmo = ammoManager.ammos.Find(_ammo => _ammo.weaponName.Equals(weaponName));
+        weaponAmmo.count += ammoAmount;
         ammoManager.UpdateTotalAmmo();
     }
 }

@@ -4,7 +4,7 @@ public class ChangePositionOnStart : MonoBehaviour
 {
     public Transform[] Positions;
     public int posNum;
-    private int tempNum;
+    private int lastPosNum;
 
     // Start is called before the first frame update
     void Start()
@@ -15,7 +15,7 @@ public class ChangePositionOnStart : MonoBehaviour
 
         transform.position = Positions[posNum].position;
         transform.rotation = Positions[posNum].rotation;
-        tempNum = posNum;
+        lastPosNum = posNum;
 
     }
 
@@ -27,7 +27,7 @@ public class ChangePositionOnStart : MonoBehaviour
         // exists, so no redraw happens.
         while (Positions.Length > 1)
         {
-            if (posNum != tempNum)
+            if (posNum != lastPosNum)
             {
                 break;
             }
@@ -36,6 +36,6 @@ public class ChangePositionOnStart : MonoBehaviour
 
         transform.position = Positions[posNum].position;
         transform.rotation = Positions[posNum].rotation;
-        tempNum = posNum;
+        lastPosNum = posNum;
     }
 }

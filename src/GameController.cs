@@ -303,8 +303,8 @@ public class GameController : MonoBehaviour {
 	public void LevelClear(){
 
 		levelClearMenu.SetActive (true);
-		foreach (GameObject a in GameObjectsToOff) {
-			a.SetActive(false);
+		foreach (GameObject gameobject in GameObjectsToOff) {
+			gameobject.SetActive(false);
 		}
 
 		LevelClearShowText.text = LevelClearText.text;
@@ -549,8 +549,8 @@ public class GameController : MonoBehaviour {
 	private void delay(){
 		tutorialDialogBox.SetActive (true);
 
-		foreach (GameObject a in GameObjectsToOff) {
-			a.SetActive (false);
+		foreach (GameObject gameobject in GameObjectsToOff) {
+			gameobject.SetActive (false);
 		
 		
 		}

@@ -80,19 +80,19 @@ public class MainMenuScript : MonoBehaviour
     /// </summary>
     public void AdmamOnButton()
     {
-        foreach (var VARIABLE in AdamObjects)
+        foreach (var heroObject in AdamObjects)
         {
-            VARIABLE.SetActive(true);
+            heroObject.SetActive(true);
         }
 
-        foreach (var VARIABLE in EllieObjects)
+        foreach (var heroObject in EllieObjects)
         {
-            VARIABLE.SetActive(false);
+            heroObject.SetActive(false);
         }
 
-        foreach (var VARIABLE in CarlosObjects)
+        foreach (var heroObject in CarlosObjects)
         {
-            VARIABLE.SetActive(false);
+            heroObject.SetActive(false);
         }
 
         PlayerPrefs.SetInt("Chracter",1);
@@ -100,38 +100,38 @@ public class MainMenuScript : MonoBehaviour
     }
     public void EllieOnButton()
     {
-        foreach (var VARIABLE in AdamObjects)
+        foreach (var heroObject in AdamObjects)
         {
-            VARIABLE.SetActive(false);
+            heroObject.SetActive(false);
         }
 
-        foreach (var VARIABLE in EllieObjects)
+        foreach (var heroObject in EllieObjects)
         {
-            VARIABLE.SetActive(true);
+            heroObject.SetActive(true);
         }
 
-        foreach (var VARIABLE in CarlosObjects)
+        foreach (var heroObject in CarlosObjects)
         {
-            VARIABLE.SetActive(false);
+            heroObject.SetActive(false);
         }
 
         PlayerPrefs.SetInt("Chracter",0);
     }
     public void CarlosOnButton()
     {
-        foreach (var VARIABLE in AdamObjects)
+        foreach (var heroObject in AdamObjects)
         {
-            VARIABLE.SetActive(false);
+            heroObject.SetActive(false);
         }
 
-        foreach (var VARIABLE in EllieObjects)
+        foreach (var heroObject in EllieObjects)
         {
-            VARIABLE.SetActive(false);
+            heroObject.SetActive(false);
         }
 
-        foreach (var VARIABLE in CarlosObjects)
+        foreach (var heroObject in CarlosObjects)
         {
-            VARIABLE.SetActive(true);
+            heroObject.SetActive(true);
         }
         PlayerPrefs.SetInt("Chracter",2);
     }
