@@ -30,7 +30,7 @@ public class AssetDownloader : MonoBehaviour
 
     public void Load()
     {
-        StartCoroutine(LoadBundle2());
+        StartCoroutine(LoadBundle());
     }
 
     public void stopDonwloading()
@@ -43,10 +43,10 @@ public class AssetDownloader : MonoBehaviour
     public void ResumeDownload()
     {
         stop = false;
-        StartCoroutine(LoadBundle2());
+        StartCoroutine(LoadBundle());
     }
 
-    IEnumerator LoadBundle2()
+    IEnumerator LoadBundle()
     {
         // LoadFromCacheOrDownload needs the cache system to be ready, so wait here first.
         while (!Caching.ready)
