@@ -346,8 +346,7 @@ public class NewEnemyAi : MonoBehaviour
     }
     private void lastPos()
     {
-        Vector3 PlayerPos = Player.position;
-        lastKnownPostition = PlayerPos;
+        lastKnownPostition = Player.position;
 
     }
 
