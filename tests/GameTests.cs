@@ -267,7 +267,7 @@ public class GameTests
         Assert.Equal((true, false), (Active("NoAdsPanel"), Active("EllieRPG")));
     }
 
-    static StringWriter Capture()
+    internal static StringWriter Capture()
     {
         var log = new StringWriter();
         System.Console.SetOut(log);

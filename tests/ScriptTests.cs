@@ -181,8 +181,7 @@ public class ScriptTests
         Assert.Equal(-1, animator.GetIKPosition(AvatarIKGoal.LeftHand).x);
         Assert.Equal(ik.LeftHandObj.rotation.y, animator.GetIKRotation(AvatarIKGoal.LeftHand).y);
         Assert.Equal(1, animator.GetIKRotationWeight(AvatarIKGoal.LeftHand));
-        var log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
+        var log = GameTests.Capture();
         ik.LeftHandObj = null;
         ik.rightHandObj.position = new Vector3(2, 2, 3);
         Engine.Frame();
